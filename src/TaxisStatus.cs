@@ -1,0 +1,9 @@
+namespace TaxIS.REST
+{
+    /// <summary>
+    /// Status of the device; base class of TaxisInfo.
+    /// </summary>
+    public class TaxisStatus
+    {
+    }
+}

@@ -8,7 +8,8 @@ namespace TaxIS.REST
 {
     /// <summary>
     /// Entry point of the tray program; reading Settings.Instance here runs the whole configuration
-    /// load, so a missing web.config, DKP or port throws before any window exists.
+    /// load, so a missing web.config, DKP or port is shown in the "Chyba" dialog before any window
+    /// exists.
     /// </summary>
     static class Program
     {
@@ -17,9 +18,20 @@ namespace TaxIS.REST
         [STAThread]
         static void Main()
         {
+            bool multipleInstance;
+            try
+            {
+                multipleInstance = Settings.Instance.MultipleInstance;
+            }
+            catch (Exception ex)
+            {
+                // A configuration error is shown in the same dialog as an error of Start.
+                MessageBox.Show(null, ex.Message, "Chyba", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             // With multiInstance set to "1" no mutex is taken, so any number of copies may run
             // side by side.
-            if (Settings.Instance.MultipleInstance)
+            if (multipleInstance)
             {
                 Start();
             }

@@ -58,7 +58,7 @@ namespace TaxIS.REST
             string webConfigFile = Path.Combine(AppPath, "web.config");
             XmlDocument xmlDocWeb = new XmlDocument();
             // web.config must exist under AppPath; Load throws otherwise, and the message reaches
-            // the user through the catch in Program.Start.
+            // the user through the catch in Program.Main.
             xmlDocWeb.Load(webConfigFile);
             XmlNode xmlNodeAppSettings = xmlDocWeb.DocumentElement.SelectSingleNode("appSettings");
             if (xmlNodeAppSettings != null)

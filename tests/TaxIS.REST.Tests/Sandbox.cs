@@ -48,6 +48,22 @@ namespace TaxIS.REST.Tests
         }
 
         /// <summary>
+        /// The named property of Settings.Instance as text, or the message of the exception that
+        /// loading Settings throws.
+        /// </summary>
+        public string Setting(string name)
+        {
+            try
+            {
+                return Convert.ToString(typeof(Settings).GetProperty(name).GetValue(Settings.Instance));
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
+        }
+
+        /// <summary>
         /// Runs Program.Start and, once its loop has the frmMain hidden, chooses "Koniec" in the
         /// tray menu; true when Start then returns.
         /// </summary>

@@ -4,18 +4,16 @@ namespace TaxIS.REST.Tests
 {
     public class ProgramTests
     {
-        private const string Config = "<add key='port' value='8080'/><add key='virtAdr' value='/'/>";
-
         [Fact]
         public void StartRunsTheTrayFormUntilKoniec()
         {
-            Assert.True(Sandbox.Create(Config).StartUntilKoniec());
+            Assert.True(Sandbox.Create(Sandbox.Required).StartUntilKoniec());
         }
 
         [Fact]
         public void SecondCopyReturnsWhileTheMutexIsHeld()
         {
-            Assert.True(Sandbox.Create(Config).MainWhileMutexHeld());
+            Assert.True(Sandbox.Create(Sandbox.Required).MainWhileMutexHeld());
         }
     }
 }

@@ -14,6 +14,7 @@ namespace TaxIS.REST.Tests
     public class Sandbox : MarshalByRefObject
     {
         public const string Dkp = "<add key='DKP' value='123'/>";
+        public const string Required = "<add key='port' value='8080'/><add key='virtAdr' value='/'/>";
 
         /// <summary>
         /// pathRoot points at the temp folder that holds web.config; a later pathRoot in

@@ -46,5 +46,22 @@ namespace TaxIS.REST.Tests
             Assert.Equal("Nie je definovaný Port", Sandbox.Create("<add key='virtAdr' value='/'/>").Setting("Port"));
             Assert.Equal("Nie je definovaný Port", Sandbox.Create("<add key='port' value='80a'/>").Setting("Port"));
         }
+
+        // The pswd values are "dkp;Ekasa;secret", "DKP;EKASA", "XKP;EKASA;s" and "DKP;EKAS;s" as
+        // the stand-in in stubs/ takes them: each byte XOR 179 in hex.
+        [Fact]
+        public void PasswordIsTheThirdFieldOfTheDecryptedText()
+        {
+            Assert.Equal("secret", Sandbox.Create(Sandbox.Required + "<add key='pswd' value='D7D8C388F6D8D2C0D288C0D6D0C1D6C7;more'/>").Setting("Password"));
+        }
+
+        [Fact]
+        public void WrongPasswordIsReported()
+        {
+            foreach (var pswd in new[] { "F7F8E388F6F8F2E0F2", "EBF8E388F6F8F2E0F288C0", "F7F8E388F6F8F2E088C0" })
+            {
+                Assert.Equal("Nespravne definovane heslo pre komunikaciu s restAPI", Sandbox.Create(Sandbox.Required + $"<add key='pswd' value='{pswd}'/>").Setting("Password"));
+            }
+        }
     }
 }

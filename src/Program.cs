@@ -63,10 +63,10 @@ namespace TaxIS.REST
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler((s, e) =>
                 {
                     var an = new AssemblyName(e.Name).Name;
-                    var ri = e.RequestingAssembly;
+                    Assembly ri = null;
                     // Only Newtonsoft.Json is redirected, loaded from the bin subfolder of
-                    // AppPath; for any other name the requesting assembly is returned as the
-                    // handler's result.
+                    // AppPath; for any other name null is returned, so the load fails as it would
+                    // without the handler.
                     if (an.Equals("Newtonsoft.Json"))
                     {
                         ri = Assembly.LoadFrom(Path.Combine(Path.Combine(p, "bin"), an + ".dll"));

@@ -59,19 +59,19 @@ namespace TaxIS.REST
             {
                 // Captured once so the resolver below always probes the same folder, which may
                 // differ from the executable folder when pathRoot is set.
-                var p = Settings.Instance.AppPath;
+                var appPath = Settings.Instance.AppPath;
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler((s, e) =>
                 {
                     var an = new AssemblyName(e.Name).Name;
-                    Assembly ri = null;
+                    Assembly resolved = null;
                     // Only Newtonsoft.Json is redirected, loaded from the bin subfolder of
                     // AppPath; for any other name null is returned, so the load fails as it would
                     // without the handler.
                     if (an.Equals("Newtonsoft.Json"))
                     {
-                        ri = Assembly.LoadFrom(Path.Combine(Path.Combine(p, "bin"), an + ".dll"));
+                        resolved = Assembly.LoadFrom(Path.Combine(Path.Combine(appPath, "bin"), an + ".dll"));
                     }
-                    return ri;
+                    return resolved;
                 });
 
                 // Visual style and text rendering defaults must be set before the first form is

@@ -139,9 +139,9 @@ namespace TaxIS.REST
             ImportOkPath = ConfigurationManager.AppSettings["impOkPath"];
             ImportErrPath = ConfigurationManager.AppSettings["impErrPath"];
 
-            var strmi = ConfigurationManager.AppSettings["multiInstance"];
+            var multiInstanceStr = ConfigurationManager.AppSettings["multiInstance"];
             // Only the exact string "1" enables multiple instances.
-            if (!string.IsNullOrEmpty(strmi) && strmi == "1") MultipleInstance = true;
+            if (!string.IsNullOrEmpty(multiInstanceStr) && multiInstanceStr == "1") MultipleInstance = true;
         }
         #endregion
 
@@ -152,7 +152,7 @@ namespace TaxIS.REST
         public string Url { get; private set; }
         public int BalloonInterval { get; private set; }
         public int IntervalSend { get; set; }
-        public bool AutoShutDoown { get; set; }
+        public bool AutoShutDown { get; set; }
         public string Password { get; set; }
         public int TimerCheckQue { get; set; }
         public int TimerRemote { get; set; }
